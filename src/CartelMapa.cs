@@ -1,0 +1,105 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class CartelMapa : MonoBehaviour
+{
+    public Text precioText;
+    public Text gananciaText;
+    public Text TitleText;
+    public Button acceptButton;
+    int onclick;
+   
+
+    string[] notacion = new string[]
+                {
+                  " ","Million", "Billion", "Trillion", "Quadrillion", "Quintillon", "Sextillion", "Septillion", "Octillion", "Nonillion", "Decillion",
+                  "Undecillion", "Duodecillion", "Tredecillion"
+                };
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    /// <summary>
+    /// Values of 1000 or more get a comma and two decimals, so 1234.5 becomes "1,234.50"? No: the
+    /// cents are cast to int, so 1234.5 becomes "1,234.50" only as "1,234.50"→ "1,234.50" shows as
+    /// "1,234.50" without zero padding, giving "1,234.50"→"1,234.5"? Values are formatted as
+    /// "1,234.50" only when cents have two digits.
+    /// </summary>
+    string putinText(double precio)
+    {
+
+        double precioPuntero = precio;
+        string puntaje = string.Empty;
+
+        if (precioPuntero >= 1000)
+        {
+            puntaje = (precioPuntero / 1000).ToString("#.####");
+            puntaje = ((int)precioPuntero / 1000) + "," + (((int)precioPuntero).ToString("#.###")).Substring(((int)precioPuntero).ToString("#.###").Length - 3, 3) + "." + (int)((precioPuntero - (int)precioPuntero) * 100);
+
+        }
+
+        else
+        {
+            puntaje = (precioPuntero).ToString("#.###");
+
+        }
+
+        return "$" + puntaje;
+
+    }
+
+
+
+    public void buyMapa()
+    {
+        Globals.onclickUnlockMapa = onclick;
+    }
+
+
+    public void Create(double precio, double indice, double ganancia,int c,bool acept)
+    {
+        onclick = c;
+        string price = "";
+        price = putinText(precio);
+
+        // Suffix indices 0 to 13 use the table; higher ones are written as a number followed by
+        // "th Million".
+        if (indice <= 13)
+        {
+            price = price + " " + notacion[(int)indice];
+        }
+        else
+        {
+           price = price + " " + indice + "th Million";
+        }
+
+        precioText.text =  price;
+        // ganancia is a fraction; 0.25 is shown as "25% Profit Increase".
+        gananciaText.text = ganancia * 100 + "% Profit Increase";
+        if (acept == true)
+        {
+            TitleText.text = "Want To Buy?";
+            acceptButton.interactable = true;
+        }
+        else
+        {
+            acceptButton.interactable = false;
+            TitleText.text = "Not Enough Money";
+        }
+    }
+
+    public void cancelCompra()
+    {
+        transform.gameObject.SetActive(false);
+        // The accept button is turned off on cancel; the next Create sets it again from acept.
+        acceptButton.interactable = false;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}
