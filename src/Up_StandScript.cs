@@ -178,6 +178,7 @@ public class Up_StandScript : MonoBehaviour
     private void setPrecioStart()
     {
         precioBase_UP = 0;
+        indice_precioBase_UP = 0;
 
         // Rebuilds the price from zero: stand base price plus e^(1.75·level).
         getPrecio(stand_base);
@@ -217,6 +218,7 @@ public class Up_StandScript : MonoBehaviour
         }
         else
         {
+            level--;
             buy_button.interactable = false;
             Debug.Log("No se puede comprar");
         }
@@ -236,7 +238,7 @@ public class Up_StandScript : MonoBehaviour
     }
 
     /// <summary>
-    /// The level is raised before payment. If setBuy cannot pay, level stays incremented.
+    /// The level is raised before payment; setBuy takes it back when it cannot pay.
     /// </summary>
     public void onBuy_up()
     {

@@ -273,9 +273,13 @@ namespace UnityEngine
             Flush();
         }
 
-        /// <summary>A player's tap: the Button's listeners are called, then what they destroyed goes.</summary>
+        /// <summary>
+        /// A player's tap, taken in the Update phase as the engine's input is: new scripts have had
+        /// their Start; the Button's listeners are called, then what they destroyed goes.
+        /// </summary>
         public static void Click(UnityEngine.UI.Button button)
         {
+            foreach (var b in Live()) { Begin(b); }
             foreach (var (target, method) in button.listeners.ToList()) { if (target) { Call(target, method); } }
             Flush();
         }
