@@ -42,6 +42,7 @@ public class ButtonMapaScript : MonoBehaviour
 
     void Compra()
     {
+        GameManager.getDinero(price[0], price[1], true);
         GetComponent<Image>().sprite = imagenLock[1];
         Cartel.SetActive(false);
         Globals.buttonsMapa[Button] = true;

@@ -26,7 +26,7 @@ public class StarMenu : MonoBehaviour
         bton = compraButton.GetComponent<Button>();
         bton.interactable = false;
         gm = GameObject.Find("Script").GetComponent<GameManager>();
-        if (Globals.estrellas < 6)
+        if (Globals.estrellas < 5)
         {
             // The price is 50·e^(stars+1), and its exponent is forced to 4·(stars+1), replacing
             // the one OverLoadCantidad set.
@@ -106,8 +106,8 @@ public class StarMenu : MonoBehaviour
                 precioText.text = putinText(precio[0]) + " " + precio[1] + "thMillion";
             }
 
-            // At 5 stars the shop closes, while Start closes it only from 6. The final purchase
-            // does not add the +2 to the income multiplier.
+            // At 5 stars the shop closes, as Start does. The final purchase does not add the +2
+            // to the income multiplier.
             if (Globals.estrellas >= 5)
             {
                 compraButton.SetActive(false);
