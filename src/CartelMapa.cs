@@ -22,10 +22,8 @@ public class CartelMapa : MonoBehaviour
     }
 
     /// <summary>
-    /// Values of 1000 or more get a comma and two decimals, so 1234.5 becomes "1,234.50"? No: the
-    /// cents are cast to int, so 1234.5 becomes "1,234.50" only as "1,234.50"→ "1,234.50" shows as
-    /// "1,234.50" without zero padding, giving "1,234.50"→"1,234.5"? Values are formatted as
-    /// "1,234.50" only when cents have two digits.
+    /// Values of 1000 or more get a comma and the cents with two digits, so 1234.05 becomes
+    /// "1,234.05".
     /// </summary>
     string putinText(double precio)
     {
@@ -36,7 +34,7 @@ public class CartelMapa : MonoBehaviour
         if (precioPuntero >= 1000)
         {
             puntaje = (precioPuntero / 1000).ToString("#.####");
-            puntaje = ((int)precioPuntero / 1000) + "," + (((int)precioPuntero).ToString("#.###")).Substring(((int)precioPuntero).ToString("#.###").Length - 3, 3) + "." + (int)((precioPuntero - (int)precioPuntero) * 100);
+            puntaje = ((int)precioPuntero / 1000) + "," + (((int)precioPuntero).ToString("#.###")).Substring(((int)precioPuntero).ToString("#.###").Length - 3, 3) + "." + ((int)((precioPuntero - (int)precioPuntero) * 100)).ToString("00");
 
         }
 

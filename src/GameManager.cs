@@ -128,7 +128,7 @@ public class GameManager : MonoBehaviour {
 			// Splits the value into thousands and the last three digits with two decimals, e.g.
 			// 12345.678 gives "12,345.67". The cast to int overflows above int.MaxValue, so
 			// callers keep the mantissa under 1000000 by tier normalisation.
-			texto = ((int)Gvalor/1000).ToString() + "," + ((int)Gvalor).ToString("#.#").Substring( ((int)Gvalor).ToString("#.#").Length-3 , 3) + "." + (int)(( Gvalor - (int)Gvalor) * 100);
+			texto = ((int)Gvalor/1000).ToString() + "," + ((int)Gvalor).ToString("#.#").Substring( ((int)Gvalor).ToString("#.#").Length-3 , 3) + "." + ((int)(( Gvalor - (int)Gvalor) * 100)).ToString("00");
 		}else{ texto = Gvalor.ToString("#.#"); }
 
 		return texto;
@@ -519,7 +519,7 @@ public class GameManager : MonoBehaviour {
 		if( Gvalor >= 1000 ){
 			// Same split as putinText, but the tier label comes from Globals.indice_Dinero, not
 			// Gindice.
-			text = ((int)Gvalor/1000).ToString("#.###") + "," + ((int)Gvalor).ToString("#.###").Substring( ((int)Gvalor).ToString().Length-3 , 3) + "." + (int)(( Gvalor - (int)Gvalor) * 100);
+			text = ((int)Gvalor/1000).ToString("#.###") + "," + ((int)Gvalor).ToString("#.###").Substring( ((int)Gvalor).ToString().Length-3 , 3) + "." + ((int)(( Gvalor - (int)Gvalor) * 100)).ToString("00");
 		}else{ text = Gvalor.ToString("#.###");}
 
 		if ( Globals.indice_Dinero <= 13 ) { notacion_text.text = notacion[(int)Globals.indice_Dinero]; }

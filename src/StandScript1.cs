@@ -329,7 +329,7 @@ public class StandScript1 : MonoBehaviour
         if (ganancia >= 1000f)
         {
             aux = (ganancia / 1000f).ToString("#.#");
-            aux = ((int)ganancia / 1000).ToString() + "," + ((int)ganancia).ToString("#.#").Substring(((int)ganancia).ToString("#.#").Length - 3, 3) + "." + ((int)((ganancia - (int)ganancia) * 100));
+            aux = ((int)ganancia / 1000).ToString() + "," + ((int)ganancia).ToString("#.#").Substring(((int)ganancia).ToString("#.#").Length - 3, 3) + "." + ((int)((ganancia - (int)ganancia) * 100)).ToString("00");
         }
         else
         {

@@ -46,8 +46,8 @@ public class StatsMenu : MonoBehaviour
 
         if (Gvalor >= 1000f)
         {
-            // The fraction gives cents with no zero padding, so .05 shows as ".5".
-            aux = ((int)Gvalor / 1000).ToString("#.###") + "," + ((int)Gvalor).ToString("#.###").Substring(((int)Gvalor).ToString().Length - 3, 3) + "." + ((int)((Gvalor - (int)Gvalor) * 100));
+            // The fraction gives the cents with two digits, so .05 shows as ".05".
+            aux = ((int)Gvalor / 1000).ToString("#.###") + "," + ((int)Gvalor).ToString("#.###").Substring(((int)Gvalor).ToString().Length - 3, 3) + "." + ((int)((Gvalor - (int)Gvalor) * 100)).ToString("00");
         }
         else
         {

@@ -91,7 +91,7 @@ public class StandTests
         Assert.Equal(500000, Globals.Dinero, 6);
         Assert.Equal(0, Globals.indice_Dinero);
         Assert.False(Manager.getDinero(500001, 0, false));
-        Assert.Equal("$500,000.0", Play.Text("Canvas/Dinero"));
+        Assert.Equal("$500,000.00", Play.Text("Canvas/Dinero"));
     }
 
     [Fact]
@@ -120,5 +120,18 @@ public class StandTests
         float fill = bar.fillAmount;
         Play.Wait(1);
         Assert.Equal(0.02f / 0.35f, System.Math.Abs(bar.fillAmount - fill), 4);
+    }
+}
+
+public class MoneyTextTests
+{
+    [Fact]
+    public void CentsUnderTenKeepTheirZero()
+    {
+        Play.New();
+        Globals.Dinero = 1050.0625;
+        Globals.indice_Dinero = 0;
+        Play.Click("Canvas/Stands/Taxi/Unlock");
+        Assert.Equal("$1,000.06", Play.Text("Canvas/Dinero"));
     }
 }
