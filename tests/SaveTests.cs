@@ -29,7 +29,7 @@ public class SaveTests
         Play.Click("Canvas/Sound");
         Globals.nivelesUp[5] = 2; Globals.porcentajeGanancia[5] = 10;
         Globals.estrellas = 1; Globals.buttonsMapa[2] = true; Globals.timeAdd = 100;
-        Play.Wait(310);
+        Play.Wait(340);
         float fill = Bar.fillAmount;
         bool clockwise = Bar.fillClockwise;
         double cash = Globals.Dinero, total = Globals.allDinero[0];
