@@ -40,20 +40,17 @@ namespace UnityEngine
         {
             var map = new Dictionary<Object, Object>();
             GameObject copy = original.CopyTree(null, map);
-            Func<object, object> remap = v =>
+            object Remap(object v)
             {
                 if (v is Object o) { return map.TryGetValue(o, out Object c) ? c : o; }
-                if (v is Array a)
-                {
-                    Array n = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
-                    for (int i = 0; i < a.Length; i++) { n.SetValue(a.GetValue(i) is Object e && map.TryGetValue(e, out Object c) ? c : a.GetValue(i), i); }
-                    return n;
-                }
-                return v;
-            };
+                if (!(v is Array a)) { return v; }
+                Array n = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
+                for (int i = 0; i < a.Length; i++) { n.SetValue(Remap(a.GetValue(i)), i); }
+                return n;
+            }
             foreach (var pair in map.ToList())
             {
-                if (pair.Key is Component c) { ((Component)pair.Value).Rebind(c, remap); }
+                if (pair.Key is Component c) { ((Component)pair.Value).Rebind(c, Remap); }
             }
             if (Engine.loaded && copy.activeInHierarchy) { copy.AwakeTree(); }
             return copy;
