@@ -63,7 +63,8 @@ public class BotonsScript : MonoBehaviour
             yield return null;
         }
         // With a boost still running, the earlier ganancia++ is taken back first, so a second
-        // reward does not stack a second +1.
+        // reward does not stack a second +1; HandleShowResult gives it back if the ad isn't
+        // finished.
         if (Globals.timeAdd > 0)
         {
             Globals.ganancia--;
@@ -120,6 +121,11 @@ public class BotonsScript : MonoBehaviour
                 Debug.LogError("The ad failed to be shown.");
                 clon.SendMessage("showMessage", false);
                 break;
+        }
+
+        if (result != ShowResult.Finished && Globals.timeAdd > 0)
+        {
+            Globals.ganancia++;
         }
     }
 

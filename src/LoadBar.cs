@@ -50,7 +50,7 @@ public class LoadBar : MonoBehaviour {
 		CircularLoad.fillClockwise = Clockside;
 
 		double timeDif = 0f;
-		float timeAux = 0;
+		float timeAux = fillAmount;
 
 		while ( timeDif < Globals.difSeconds ) {
 			
@@ -65,8 +65,9 @@ public class LoadBar : MonoBehaviour {
 					else { break; }
 				}
 
-				// Reversing at 0.97 or 0.03 is what lets the while loop alternate directions
-				// across several cycles.
+				// A pass that ran to the end leaves the fill there, and reversing at 0.97 or 0.03
+				// is what lets the while loop alternate directions across several cycles.
+				if( timeDif < Globals.difSeconds ) { CircularLoad.fillAmount = 1; }
 				if( CircularLoad.fillAmount >= 0.97f ) { 
 					CircularLoad.fillClockwise = false; 
 				}
@@ -82,6 +83,7 @@ public class LoadBar : MonoBehaviour {
 					else { break; }
 				}
 
+				if( timeDif < Globals.difSeconds ) { CircularLoad.fillAmount = 0; }
 				if( CircularLoad.fillAmount <= 0.03f ) {
 					CircularLoad.fillClockwise = true ;
 				}

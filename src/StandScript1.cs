@@ -227,8 +227,10 @@ public class StandScript1 : MonoBehaviour
         preciox_v[1] = 0;
 
         // The price grows exponentially with the units owned (÷35) and with the batch size (÷15),
-        // and the +1 keeps it above zero when profit is 0.
-        preciox_v[0] = ganancia[0] * Mathf.Exp((float)cant_stand[0] / 35f) * Mathf.Exp((cant_selec) / 15f) + 1;
+        // and the +1 keeps it above zero when profit is 0. Whole powers of a million are taken
+        // out of the units' exponential and added to the exponent, so a float can hold the rest.
+        int potencias = (int)((float)cant_stand[0] / 35f / Mathf.Log(1000000));
+        preciox_v[0] = ganancia[0] * Mathf.Exp((float)cant_stand[0] / 35f - potencias * Mathf.Log(1000000)) * Mathf.Exp((cant_selec) / 15f) + 1;
 
         // The exponent is derived from the unit exponent only when profit itself has passed a
         // million.
@@ -236,6 +238,7 @@ public class StandScript1 : MonoBehaviour
         {
             preciox_v[1] = (int)Mathf.Exp((float)(cant_stand[1] * 0.8f));
         }
+        preciox_v[1] += potencias;
 
         preciox_v = OverLoadCantidad(preciox_v);
 
@@ -369,7 +372,7 @@ public class StandScript1 : MonoBehaviour
 
             // The new count is written back to Globals as a normalized pair so the exponent
             // persists.
-            cant_stand[0] += cant_selec;
+            cant_stand[0] += cant_selec / System.Math.Pow(1000000, cant_stand[1]);
             cant_stand = OverLoadCantidad(cant_stand);
 
             Globals.cantidadinStand[stand_number] = cant_stand[0];

@@ -106,10 +106,11 @@ public class StarMenu : MonoBehaviour
                 precioText.text = putinText(precio[0]) + " " + precio[1] + "thMillion";
             }
 
-            // At 5 stars the shop closes, as Start does. The final purchase does not add the +2
-            // to the income multiplier.
+            // At 5 stars the shop closes, as Start does. The final purchase adds the +2 to the
+            // income multiplier as well.
             if (Globals.estrellas >= 5)
             {
+                Globals.ganancia += 2;
                 compraButton.SetActive(false);
                 precioText.text = "Congratulations";
                 GananciaText.text = "Yo get all the Stars";

@@ -180,11 +180,12 @@ public class Up_StandScript : MonoBehaviour
         precioBase_UP = 0;
         indice_precioBase_UP = 0;
 
-        // Rebuilds the price from zero: stand base price plus e^(1.75·level).
+        // Rebuilds the price from zero: stand base price plus e^(1.75·level), scaled to the base
+        // price's tier.
         getPrecio(stand_base);
 
         double levelPrice = Mathf.Exp(level * 1.75f);
-        precioBase_UP += levelPrice;
+        precioBase_UP += levelPrice / System.Math.Pow(1000000, indice_precioBase_UP);
 
         OverLoadPrecioBase();
         price.text = putinText();

@@ -1,5 +1,6 @@
 // Stand-in of the ad service (namespace UnityEngine.Advertisements): no ad is fetched or shown; a
-// rewarded video is always ready, and Show reports Finished, as if the viewer watched to the end.
+// rewarded video is always ready, and Show reports Finished, as if the viewer watched to the end,
+// unless a test sets another result.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -13,8 +14,10 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
+        public static ShowResult result = ShowResult.Finished;
+
         public static bool IsReady(string placementId) => true;
 
-        public static void Show(string placementId, ShowOptions showOptions) => showOptions.resultCallback?.Invoke(ShowResult.Finished);
+        public static void Show(string placementId, ShowOptions showOptions) => showOptions.resultCallback?.Invoke(result);
     }
 }

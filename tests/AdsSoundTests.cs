@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
@@ -29,6 +30,11 @@ public class AdsSoundTests
         Assert.Null(Play.Find("Canvas/Video"));
 
         WatchAd();
+        Assert.Equal(2f, Globals.ganancia);
+
+        Advertisement.result = ShowResult.Skipped;
+        WatchAd();
+        Advertisement.result = ShowResult.Finished;
         Assert.Equal(2f, Globals.ganancia);
     }
 

@@ -78,6 +78,23 @@ public class SaveTests
     }
 
     [Fact]
+    public void RestoredTimerReplaysTheTimeAway()
+    {
+        SaveATaxiGame();
+        PlayerPrefsX.SetFloatArray("Globals_circleFilter", new[] { 0.5f, 0, 0, 0, 0 });
+        PlayerPrefsX.SetBoolArray("Globals_circleFilter_Clockside", new[] { true, false, false, false, false });
+        PlayerPrefs.SetString("Time", DateTime.Now.AddSeconds(-3).ToBinary().ToString());
+        Play.Load();
+        Assert.False(Bar.fillClockwise);
+        Assert.InRange(Bar.fillAmount, 0.4f, 0.6f);
+
+        PlayerPrefs.SetString("Time", DateTime.Now.AddMinutes(1).ToBinary().ToString());
+        Play.Load();
+        Assert.True(Bar.fillClockwise);
+        Assert.InRange(Bar.fillAmount, 0.5f, 0.6f);
+    }
+
+    [Fact]
     public void AbsenceShorterThanACyclePaysNothing()
     {
         SaveATaxiGame();

@@ -31,7 +31,7 @@ public class ShopMapStatsTests
         Play.Click("Canvas/StarShop/Buy");
         Assert.Equal("Congratulations", Play.Text("Canvas/StarShop/Precio"));
         Assert.Null(Play.Find("Canvas/StarShop/Buy"));
-        Assert.Equal(3f, Globals.ganancia);
+        Assert.Equal(5f, Globals.ganancia);
         Assert.NotNull(Play.Find("Canvas/Stars/Star4"));
         Play.Click("Canvas/StarShop/Close");
         Assert.Null(Play.Find("Canvas/StarShop"));

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -120,6 +122,32 @@ public class StandTests
         float fill = bar.fillAmount;
         Play.Wait(1);
         Assert.Equal(0.02f / 0.35f, System.Math.Abs(bar.fillAmount - fill), 4);
+    }
+}
+
+public class LargeCountTests
+{
+    [Fact]
+    public void BuyingPastLargeCountsKeepsPriceAndCount()
+    {
+        File.Delete("PlayerPrefs.json");
+        PlayerPrefs.SetString("Time", DateTime.Now.ToBinary().ToString());
+        PlayerPrefsX.SetStringArray("Globals_cantidadStand", new[] { "3100", "2", "0", "0", "0", "0" });
+        PlayerPrefsX.SetStringArray("Globals_indice_cantidadStand", new[] { "0", "1", "0", "0", "0", "0" });
+        PlayerPrefs.SetString("Globals_Dinero", "1");
+        PlayerPrefs.SetString("Globals_indice", "10");
+        Play.Load();
+        foreach (string stand in new[] { "Taxi", "Bus" })
+        {
+            Play.Click("Canvas/Stands/" + stand + "/Total/Batch");
+            Play.Wait(11);
+            Play.Click("Canvas/Stands/" + stand + "/Total/Buy");
+        }
+        Assert.Equal("3,110.00", Play.Text("Canvas/Stands/Taxi/Total/Cant"));
+        Assert.Equal("$101.4", Play.Text("Canvas/Stands/Taxi/Total/Price"));
+        Assert.Equal("Septillion", Play.Text("Canvas/Stands/Taxi/Total/NotacionPrice"));
+        Assert.Equal("2", Play.Text("Canvas/Stands/Bus/Total/Cant"));
+        Assert.Equal("Million", Play.Text("Canvas/Stands/Bus/Total/NotacionCant"));
     }
 }
 

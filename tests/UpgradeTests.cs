@@ -116,7 +116,7 @@ public class UpgradeTests
         OpenBusPanel();
         Assert.Equal("$40,774", Play.Text(Rows + "Row0/Price"));
         Assert.Equal("$221,862", Play.Text(Rows + "Row1/Price"));
-        Assert.Equal("$10.03", Play.Text(Rows + "Row3/Price"));
+        Assert.Equal("$4.276", Play.Text(Rows + "Row3/Price"));
         Assert.Equal("Million", Play.Text(Rows + "Row3/Notacion"));
         Assert.Equal("$12.131", Play.Text(Rows + "Row4/Price"));
         Assert.Equal("Million", Play.Text(Rows + "Row4/Notacion"));
