@@ -83,7 +83,7 @@ public class GameManager : MonoBehaviour {
 
 	void inicio()
 	{
-		GameObject aux = (GameObject)Instantiate(startS);
+		GameObject aux = Instantiate(startS);
 		aux.transform.SetParent(GameObject.Find("Canvas").transform);
 		aux.transform.localPosition = Vector3.zero;
 		aux.transform.localScale = new Vector3(1,1,1);
@@ -108,8 +108,8 @@ public class GameManager : MonoBehaviour {
 			Invoke("inicio", 1f);
 		}else{
 
-			Destroy( (GameObject)tutorial[0] );
-			Destroy( (GameObject)tutorial[1] );
+			Destroy( tutorial[0] );
+			Destroy( tutorial[1] );
 			DineroinText( Globals.Dinero, Globals.indice_Dinero );
 		}
 

@@ -111,7 +111,7 @@ public class StandScript1 : MonoBehaviour
     {
         if (!Globals.addTimeON)
         {
-            GameObject tuto = Instantiate(tutoAdds) as GameObject;
+            GameObject tuto = Instantiate(tutoAdds);
 
             tuto.transform.SetParent(GameObject.Find("StarBoton").transform);
             tuto.transform.localPosition = Vector3.zero;
@@ -257,7 +257,7 @@ public class StandScript1 : MonoBehaviour
     {
         Globals.timeStand[stand_number] = time;
 
-        GameObject mn = Instantiate(moneyIn) as GameObject;
+        GameObject mn = Instantiate(moneyIn);
         mn.transform.SetParent(DR.transform);
 
         mn.transform.localPosition = new Vector3(0, -50, 0);
@@ -364,7 +364,7 @@ public class StandScript1 : MonoBehaviour
         // only checks affordability.
         if (gameManager.getDinero(preciox_v[0], preciox_v[1], true))
         {
-            GameObject buy = Instantiate(buyMoney) as GameObject;
+            GameObject buy = Instantiate(buyMoney);
             buy.transform.SetParent(compra_button.transform);
 
             buy.transform.localPosition = new Vector3(0, 0, 0);

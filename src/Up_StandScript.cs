@@ -136,9 +136,9 @@ public class Up_StandScript : MonoBehaviour
             // Animates the bar from the previous level's fraction up to the new one in 0.01 steps,
             // every 10 ms.
             float cant = level - 1;
-            float v = cant / (float)maxLevel;
+            float v = cant / maxLevel;
 
-            while (v <= (cant + 1) / (float)maxLevel)
+            while (v <= (cant + 1) / maxLevel)
             {
                 levelBar.fillAmount = v;
 
@@ -151,7 +151,7 @@ public class Up_StandScript : MonoBehaviour
             setLevel_onLoad();
 
             level_Text.text = "Lv. " + level;
-            Globals.porcentajeGanancia[StandNumber + stand_base * 5] = MaxPorcentaje * 100 / (float)maxLevel * level;
+            Globals.porcentajeGanancia[StandNumber + stand_base * 5] = MaxPorcentaje * 100 / maxLevel * level;
             Parrafo_Text.text = Globals.porcentajeGanancia[StandNumber + stand_base * 5].ToString("#.#") + parrafo;
 
             Trasnporte.transform.GetChild(0).GetComponent<Animator>().SetBool("T", false);
@@ -171,7 +171,7 @@ public class Up_StandScript : MonoBehaviour
         }
         else
         {
-            levelBar.fillAmount = level / (float)maxLevel;
+            levelBar.fillAmount = level / maxLevel;
         }
     }
 

@@ -24,7 +24,7 @@ public class adButton : MonoBehaviour
         else
         {
             Globals.addTimeON = false;
-            Tele = Instantiate(teleEncendida) as GameObject;
+            Tele = Instantiate(teleEncendida);
             Tele.transform.SetParent(transform);
 
             Tele.transform.localPosition = new Vector3(9.2f, -4.8f, 0);
@@ -43,7 +43,7 @@ public class adButton : MonoBehaviour
             // reaches 0, after which addTimeON stops further ticks.
             Globals.ganancia--;
 
-            Tele = Instantiate(teleEncendida) as GameObject;
+            Tele = Instantiate(teleEncendida);
             Tele.transform.SetParent(transform);
 
             Tele.transform.localPosition = new Vector3(9.2f, -4.8f, 0);
