@@ -27,10 +27,9 @@ public class AudioMuteScript : MonoBehaviour
 
  public void  onclick()
     {
-        Sprite imagen =  GetComponent<Image>().sprite;
         // The state is read from the current sprite, so both sprites must be assigned and
         // different or the toggle never flips.
-        if (imagen==off) {
+        if (GetComponent<Image>().sprite==off) {
             GetComponent<Image>().sprite = on;
             audio = false;
             Globals.audio = 0;

@@ -170,8 +170,7 @@ public class BotonsScript : MonoBehaviour
         }
         scrollrect.horizontal = false;
 
-        GameObject clon = upgradeMenu_up;
-        Destroy(clon);
+        Destroy(upgradeMenu_up);
         StopCoroutine(delay1());
     }
 

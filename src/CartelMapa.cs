@@ -28,19 +28,17 @@ public class CartelMapa : MonoBehaviour
     string putinText(double precio)
     {
 
-        double precioPuntero = precio;
         string puntaje = string.Empty;
 
-        if (precioPuntero >= 1000)
+        if (precio >= 1000)
         {
-            puntaje = (precioPuntero / 1000).ToString("#.####");
-            puntaje = ((int)precioPuntero / 1000) + "," + (((int)precioPuntero).ToString("#.###")).Substring(((int)precioPuntero).ToString("#.###").Length - 3, 3) + "." + ((int)((precioPuntero - (int)precioPuntero) * 100)).ToString("00");
+            puntaje = ((int)precio / 1000) + "," + (((int)precio).ToString("#.###")).Substring(((int)precio).ToString("#.###").Length - 3, 3) + "." + ((int)((precio - (int)precio) * 100)).ToString("00");
 
         }
 
         else
         {
-            puntaje = (precioPuntero).ToString("#.###");
+            puntaje = precio.ToString("#.###");
 
         }
 
@@ -59,8 +57,7 @@ public class CartelMapa : MonoBehaviour
     public void Create(double precio, double indice, double ganancia,int c,bool acept)
     {
         onclick = c;
-        string price = "";
-        price = putinText(precio);
+        string price = putinText(precio);
 
         // Suffix indices 0 to 13 use the table; higher ones are written as a number followed by
         // "th Million".

@@ -120,16 +120,14 @@ public class GameManager : MonoBehaviour {
 	//Pasar de un número largo a un número reducido
 	private string putinText( double v )
 	{
-		double Gvalor = v;
 		string texto = string.Empty;
 
-		if( Gvalor >= 1000 ){
-			texto = (Gvalor / 1000).ToString("#.#");
+		if( v >= 1000 ){
 			// Splits the value into thousands and the last three digits with two decimals, e.g.
 			// 12345.678 gives "12,345.67". The cast to int overflows above int.MaxValue, so
 			// callers keep the mantissa under 1000000 by tier normalisation.
-			texto = ((int)Gvalor/1000).ToString() + "," + ((int)Gvalor).ToString("#.#").Substring( ((int)Gvalor).ToString("#.#").Length-3 , 3) + "." + ((int)(( Gvalor - (int)Gvalor) * 100)).ToString("00");
-		}else{ texto = Gvalor.ToString("#.#"); }
+			texto = ((int)v/1000).ToString() + "," + ((int)v).ToString("#.#").Substring( ((int)v).ToString("#.#").Length-3 , 3) + "." + ((int)(( v - (int)v) * 100)).ToString("00");
+		}else{ texto = v.ToString("#.#"); }
 
 		return texto;
 	}
@@ -423,9 +421,7 @@ public class GameManager : MonoBehaviour {
 
 		if( compra && returnValue ){
 			audioS.PlayOneShot( audioS.clip, 1f );
-			auxValorDinero = Globals.Dinero;
-			auxIndice = Globals.indice_Dinero;
-			DineroinText( auxValorDinero, auxIndice );
+			DineroinText( Globals.Dinero, Globals.indice_Dinero );
 		}
 
 		return returnValue;
@@ -505,9 +501,7 @@ public class GameManager : MonoBehaviour {
 		}
 
 		if( addGanancia ){
-			auxValorDinero = Globals.Dinero;
-		auxIndice = Globals.indice_Dinero;
-			DineroinText( auxValorDinero, auxIndice );
+			DineroinText( Globals.Dinero, Globals.indice_Dinero );
 		}
 
 	}

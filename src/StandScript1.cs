@@ -326,17 +326,15 @@ public class StandScript1 : MonoBehaviour
     /// </summary>
     private string putinText(double v)
     {
-        double ganancia = v;
         string aux = string.Empty;
 
-        if (ganancia >= 1000f)
+        if (v >= 1000f)
         {
-            aux = (ganancia / 1000f).ToString("#.#");
-            aux = ((int)ganancia / 1000).ToString() + "," + ((int)ganancia).ToString("#.#").Substring(((int)ganancia).ToString("#.#").Length - 3, 3) + "." + ((int)((ganancia - (int)ganancia) * 100)).ToString("00");
+            aux = ((int)v / 1000).ToString() + "," + ((int)v).ToString("#.#").Substring(((int)v).ToString("#.#").Length - 3, 3) + "." + ((int)((v - (int)v) * 100)).ToString("00");
         }
         else
         {
-            aux = ganancia.ToString("#.#");
+            aux = v.ToString("#.#");
         }
 
         return aux;

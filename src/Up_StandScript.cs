@@ -194,17 +194,15 @@ public class Up_StandScript : MonoBehaviour
 
     private string putinText()
     {
-        double ganancia = precioBase_UP;
         string aux = string.Empty;
 
-        if (ganancia >= 1000f)
+        if (precioBase_UP >= 1000f)
         {
-            aux = (ganancia / 1000f).ToString("#.####");
-            aux = ((int)ganancia / 1000).ToString() + "," + ((int)ganancia).ToString("#.###").Substring(((int)ganancia).ToString("#.###").Length - 3, 3);
+            aux = ((int)precioBase_UP / 1000).ToString() + "," + ((int)precioBase_UP).ToString("#.###").Substring(((int)precioBase_UP).ToString("#.###").Length - 3, 3);
         }
         else
         {
-            aux = ganancia.ToString("#.###");
+            aux = precioBase_UP.ToString("#.###");
         }
 
         return "$" + aux;

@@ -55,11 +55,10 @@ public class adButton : MonoBehaviour
             {
                 Destroy(Tele);
             }
-            double hours = Globals.timeAdd;
             // Seconds are split into h:mm:ss, for example 3725 gives 1:02:05.
-            double hs = hours / 3600;
-            double minutos = (hours % 3600) / 60;
-            double segundos = (hours % 3600) % 60;
+            double hs = Globals.timeAdd / 3600;
+            double minutos = (Globals.timeAdd % 3600) / 60;
+            double segundos = (Globals.timeAdd % 3600) % 60;
 
             string[] aux = new string[3];
             aux[0] = ((int)hs).ToString() + ":";
