@@ -264,8 +264,7 @@ public class Up_StandScript : MonoBehaviour
         getLevel_onLoad();
         setText();
 
-        // This compares with a literal 10, while setLevel compares with maxLevel.
-        if (level == 10)
+        if (level == maxLevel)
         {
             plusButton.SetActive(false);
             price.text = "Complete";
