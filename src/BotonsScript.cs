@@ -309,10 +309,10 @@ public class BotonsScript : MonoBehaviour
             createUpgrade();
             Globals.onUpgrad = 2;
             changeImage_UPMenu(1);
-            GameObject Taxi_up = Instantiate(GOUpgrade_imagen[1]);
-            Taxi_up.transform.SetParent(upgradeMenu_up.transform.GetChild(0).transform.GetChild(0).gameObject.transform);
-            Taxi_up.transform.localPosition = Vector3.zero;
-            Taxi_up.transform.localScale = new Vector3(6.5f, 6.5f, 1);
+            GameObject Bus_up = Instantiate(GOUpgrade_imagen[1]);
+            Bus_up.transform.SetParent(upgradeMenu_up.transform.GetChild(0).transform.GetChild(0).gameObject.transform);
+            Bus_up.transform.localPosition = Vector3.zero;
+            Bus_up.transform.localScale = new Vector3(6.5f, 6.5f, 1);
             StartCoroutine(delay());
         }
     }
@@ -323,10 +323,10 @@ public class BotonsScript : MonoBehaviour
             createUpgrade();
             Globals.onUpgrad = 3;
             changeImage_UPMenu(2);
-            GameObject Taxi_up = Instantiate(GOUpgrade_imagen[2]);
-            Taxi_up.transform.SetParent(upgradeMenu_up.transform.GetChild(0).transform.GetChild(0).gameObject.transform);
-            Taxi_up.transform.localPosition = Vector3.zero;
-            Taxi_up.transform.localScale = new Vector3(6.5f, 6.5f, 1);
+            GameObject Avioneta_up = Instantiate(GOUpgrade_imagen[2]);
+            Avioneta_up.transform.SetParent(upgradeMenu_up.transform.GetChild(0).transform.GetChild(0).gameObject.transform);
+            Avioneta_up.transform.localPosition = Vector3.zero;
+            Avioneta_up.transform.localScale = new Vector3(6.5f, 6.5f, 1);
             StartCoroutine(delay());
         }
     }
@@ -337,10 +337,10 @@ public class BotonsScript : MonoBehaviour
             createUpgrade();
             Globals.onUpgrad = 4;
             changeImage_UPMenu(3);
-            GameObject Taxi_up = Instantiate(GOUpgrade_imagen[3]);
-            Taxi_up.transform.SetParent(upgradeMenu_up.transform.GetChild(0).transform.GetChild(0).gameObject.transform);
-            Taxi_up.transform.localPosition = Vector3.zero;
-            Taxi_up.transform.localScale = new Vector3(6.5f, 6.5f, 1);
+            GameObject Crucero_up = Instantiate(GOUpgrade_imagen[3]);
+            Crucero_up.transform.SetParent(upgradeMenu_up.transform.GetChild(0).transform.GetChild(0).gameObject.transform);
+            Crucero_up.transform.localPosition = Vector3.zero;
+            Crucero_up.transform.localScale = new Vector3(6.5f, 6.5f, 1);
             StartCoroutine(delay());
         }
     }
@@ -351,10 +351,10 @@ public class BotonsScript : MonoBehaviour
             createUpgrade();
             Globals.onUpgrad = 5;
             changeImage_UPMenu(4);
-            GameObject Taxi_up = Instantiate(GOUpgrade_imagen[4]);
-            Taxi_up.transform.SetParent(upgradeMenu_up.transform.GetChild(0).transform.GetChild(0).gameObject.transform);
-            Taxi_up.transform.localPosition = Vector3.zero;
-            Taxi_up.transform.localScale = new Vector3(6.5f, 6.5f, 1);
+            GameObject Avion_up = Instantiate(GOUpgrade_imagen[4]);
+            Avion_up.transform.SetParent(upgradeMenu_up.transform.GetChild(0).transform.GetChild(0).gameObject.transform);
+            Avion_up.transform.localPosition = Vector3.zero;
+            Avion_up.transform.localScale = new Vector3(6.5f, 6.5f, 1);
             StartCoroutine(delay());
         }
     }

@@ -54,9 +54,9 @@ public class CartelMapa : MonoBehaviour
     }
 
 
-    public void Create(double precio, double indice, double ganancia,int c,bool acept)
+    public void Create(double precio, double indice, double ganancia,int button,bool acept)
     {
-        onclick = c;
+        onclick = button;
         string price = putinText(precio);
 
         // Suffix indices 0 to 13 use the table; higher ones are written as a number followed by

@@ -99,19 +99,19 @@ public class StatsMenu : MonoBehaviour
 
     private void cities()
     {
-        int works = 0;
+        int unlocked = 0;
         // Each true entry in buttonsMapa counts as one unlocked city.
         for (int q = 0; q < Globals.buttonsMapa.Length; q++)
         {
             if (Globals.buttonsMapa[q])
             {
-                works++;
+                unlocked++;
             }
         }
 
-        if (works > 0)
+        if (unlocked > 0)
         {
-            cities_Text.text = works.ToString() + " Cities";
+            cities_Text.text = unlocked.ToString() + " Cities";
             city.SetActive(true);
         }
         else

@@ -11,10 +11,10 @@ public class TutoShowAdd : MonoBehaviour
 	void Start () 
     {
         GameObject.Find("Script").GetComponent<AudioSource>().PlayOneShot(ac);
-        Invoke("D", 5);
+        Invoke("destroyTuto", 5);
 	}
 
-    private void D()
+    private void destroyTuto()
     {
         Destroy(gameObject);
     }

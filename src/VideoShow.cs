@@ -8,9 +8,9 @@ public class VideoShow : MonoBehaviour
     public GameObject correct;
     public GameObject lost;
 	
-    public void showMessage(bool f )
+    public void showMessage(bool finished )
     {
-        if (f)
+        if (finished)
         {
             correct.SetActive(true);
             lost.SetActive(false);
