@@ -90,6 +90,7 @@ public class StarMenu : MonoBehaviour
         {
             GameObject.Find("Script").GetComponent<AudioSource>().PlayOneShot(starClip);
             Globals.estrellas++;
+            Globals.ganancia += 2;
 
             precio[0] = 50 * Mathf.Exp(Globals.estrellas + 1);
             precio = OverLoadCantidad(precio);
@@ -104,18 +105,12 @@ public class StarMenu : MonoBehaviour
                 precioText.text = putinText(precio[0]) + " " + precio[1] + "thMillion";
             }
 
-            // At 5 stars the shop closes, as Start does. The final purchase adds the +2 to the
-            // income multiplier as well.
+            // At 5 stars the shop closes, as Start does.
             if (Globals.estrellas >= 5)
             {
-                Globals.ganancia += 2;
                 compraButton.SetActive(false);
                 precioText.text = "Congratulations";
                 GananciaText.text = "Yo get all the Stars";
-            }
-            else
-            {
-                Globals.ganancia += 2;
             }
 
             gm.putEstrellas();
